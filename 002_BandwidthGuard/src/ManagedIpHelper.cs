@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Net.NetworkInformation;
+
+namespace BandwidthGuard
+{
+    /// <summary>
+    /// Wraps GetExtendedTcpTable and GetExtendedUdpTable. The address family 2 is AF_INET, so only
+    /// IPv4 endpoints are listed.
+    /// </summary>
+    public static class ManagedIpHelper
+    {
+        public static List<TcpUdpConnection> GetConnections()
+        {
+            List<TcpUdpConnection> connections = new List<TcpUdpConnection>();
+
+
+
+            IntPtr tcpTable = IntPtr.Zero;
+            int tcpTableLength = 0;
+            // The first call with a null buffer fails and reports the size it needs; a zero result
+            // here would mean there is nothing to read. The table may grow between the two calls,
+            // so a failing second call gives no TCP rows and no error.
+            if (IpHelper.GetExtendedTcpTable(tcpTable, ref tcpTableLength, true, 2, IpHelper.TCP_TABLE_CLASS.TCP_TABLE_OWNER_PID_ALL, 0) != 0)
+            {
+                try
+                {
+                    tcpTable = Marshal.AllocHGlobal(tcpTableLength);
+                    if (IpHelper.GetExtendedTcpTable(tcpTable, ref tcpTableLength, true, 2, IpHelper.TCP_TABLE_CLASS.TCP_TABLE_OWNER_PID_ALL, 0) == 0)
+                    {
+                        IpHelper.MIB_TCPTABLE_OWNER_PID table = (IpHelper.MIB_TCPTABLE_OWNER_PID)Marshal.PtrToStructure(tcpTable, typeof(IpHelper.MIB_TCPTABLE_OWNER_PID));
+
+                        // Rows start right after the leading entry count; the 4-byte count is
+                        // skipped by taking the size of the count field.
+                        IntPtr rowPtr = (IntPtr)((long)tcpTable + Marshal.SizeOf(table.dwNumEntries));
+                        for (int i = 0; i < table.dwNumEntries; ++i)
+                        {
+                            IpHelper.MIB_TCPROW_OWNER_PID tcpRow = (IpHelper.MIB_TCPROW_OWNER_PID)Marshal.PtrToStructure(rowPtr, typeof(IpHelper.MIB_TCPROW_OWNER_PID));
+                            connections.Add(new TcpUdpConnection(tcpRow));
+                            rowPtr = (IntPtr)((long)rowPtr + Marshal.SizeOf(typeof(IpHelper.MIB_TCPROW_OWNER_PID)));
+                        }
+                    }
+                }
+                finally
+                {
+                    // The buffer is always freed, even if marshalling a row throws.
+                    if (tcpTable != IntPtr.Zero)
+                    {
+                        Marshal.FreeHGlobal(tcpTable);
+                        tcpTable = IntPtr.Zero;
+                    }
+                }
+            }
+
+            // Reset so the UDP query starts from a null buffer and a zero size.
+            tcpTable = IntPtr.Zero;
+            tcpTableLength = 0;
+            if (IpHelper.GetExtendedUdpTable(tcpTable, ref tcpTableLength, true, 2, IpHelper.UDP_TABLE_CLASS.UDP_TABLE_OWNER_PID, 0) != 0)
+            {
+                try
+                {
+                    tcpTable = Marshal.AllocHGlobal(tcpTableLength);
+                    if (IpHelper.GetExtendedUdpTable(tcpTable, ref tcpTableLength, true, 2, IpHelper.UDP_TABLE_CLASS.UDP_TABLE_OWNER_PID, 0) == 0)
+                    {
+                        IpHelper.MIB_UDPTABLE_OWNER_PID table = (IpHelper.MIB_UDPTABLE_OWNER_PID)Marshal.PtrToStructure(tcpTable, typeof(IpHelper.MIB_UDPTABLE_OWNER_PID));
+
+                        IntPtr rowPtr = (IntPtr)((long)tcpTable + Marshal.SizeOf(table.dwNumEntries));
+                        for (int i = 0; i < table.dwNumEntries; ++i)
+                        {
+                            IpHelper.MIB_UDPROW_OWNER_PID tcpRow = (IpHelper.MIB_UDPROW_OWNER_PID)Marshal.PtrToStructure(rowPtr, typeof(IpHelper.MIB_UDPROW_OWNER_PID));
+                            connections.Add(new TcpUdpConnection(tcpRow));
+                            rowPtr = (IntPtr)((long)rowPtr + Marshal.SizeOf(typeof(IpHelper.MIB_UDPROW_OWNER_PID)));
+                        }
+                    }
+                }
+                finally
+                {
+                    if (tcpTable != IntPtr.Zero)
+                    {
+                        Marshal.FreeHGlobal(tcpTable);
+                        tcpTable = IntPtr.Zero;
+                    }
+                }
+            }
+            return connections;
+        }
+    }
+}
