@@ -69,7 +69,7 @@ namespace AutoUpdateSrvc
             if (strInstallPath != "")
             {
                 int iRet = 0;
-                Interop.CreateProcessAsSystemUser(strAutoUpdateManagerPath, strInstallPath);
+                iRet = Interop.CreateProcessAsSystemUser(strAutoUpdateManagerPath, strInstallPath);
                 if (iRet == 0)
                 {
                     Helper.AddLog("<Launch AutoUpdate Manager App Done.>");
