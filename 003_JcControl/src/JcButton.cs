@@ -35,7 +35,7 @@ namespace JcControl {
         /// Holds the factor from the last ScaleControl call. Image sizes are multiplied by it when
         /// drawing and sizing.
         /// </summary>
-        private SizeF _scaleFactor;
+        private SizeF _scaleFactor = new SizeF(1F, 1F);
         private System.ComponentModel.IContainer components;
         #endregion Private Variables
 
