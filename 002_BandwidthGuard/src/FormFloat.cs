@@ -24,7 +24,7 @@ namespace BandwidthGuard
         private int _flickerDownload;
         private int _flickerUpload;
         private FlickerConfig _flickerConfig;
-        private SizeF _scaleFactor;
+        private SizeF _scaleFactor = new SizeF(1F, 1F);
 
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label lblSend;
@@ -77,8 +77,8 @@ namespace BandwidthGuard
         }
 
         /// <summary>
-        /// Records the DPI factor that Resize uses for its margins. It stays zero until scaling has
-        /// run, so any earlier resize gets zero margins.
+        /// Records the DPI factor that Resize uses for its margins. It stays 1 until scaling has
+        /// run with another factor.
         /// </summary>
         protected override void ScaleControl(SizeF factor, BoundsSpecified specified)
         {

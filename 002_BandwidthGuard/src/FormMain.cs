@@ -11,7 +11,7 @@ using System.Net;
 using System.Threading;
 using System.Windows.Forms;
 using JcControl;
-using NetTraffic;
+using static BandwidthGuard.NetTraffic;
 using System.Reflection;
 using System.Data.SQLite;
 using System.Data;
@@ -1686,13 +1686,13 @@ namespace BandwidthGuard
 		private List<double> _speeds;
 		private bool _testing;
 		private Dictionary<string, ListViewItem> _items = new Dictionary<string, ListViewItem>();
-		private SizeF _scaleFactor;
+		private SizeF _scaleFactor = new SizeF(1F, 1F);
 		#endregion fields
 		protected override void ScaleControl(SizeF factor, BoundsSpecified specified)
 		{
 			// This keeps the autoscale factor so labels created later in InitStatementsRange can
-			// be scaled by hand. Until this runs, the field is the default SizeF of 0,0, and every
-			// computed position would be 0.
+			// be scaled by hand. Until this runs (it does not run at a factor of 1), the field
+			// keeps 1,1.
 			_scaleFactor = factor;
 			base.ScaleControl(factor, specified);
 		}

@@ -12,7 +12,7 @@ namespace BandwidthGuard
     public class FormSettings : Form
     {
         Config _config;
-        JcControl.JalbevoShareware2 _shareware;
+        JcControl.CucuShareware2 _shareware;
         FormHide _formHide;
 
         private System.ComponentModel.IContainer components = null;
@@ -41,7 +41,7 @@ namespace BandwidthGuard
         private Label label3;
         private CheckBox cbOnlyPeriod;
 
-        public FormSettings(Config config, JcControl.JalbevoShareware2 shareware,FormHide formHide)
+        public FormSettings(Config config, JcControl.CucuShareware2 shareware,FormHide formHide)
         {
             InitializeComponent();
             _config=config;

@@ -72,7 +72,7 @@ namespace BandwidthGuard
         /// <summary>
         /// Returns the remote port.
         /// </summary>
-        public int RemovePort
+        public int RemotePort
         {
             get { return _remoteEndPoint.Port; }
         }

@@ -56,6 +56,11 @@ namespace JcControl {
         /// </summary>
         public int BarMinHeight { get; set; }
         /// <summary>
+        /// Gradient colors of the bars
+        /// </summary>
+        public Color Color1 { get; set; }
+        public Color Color2 { get; set; }
+        /// <summary>
         /// Space between a bar and the edges of its slot
         /// </summary>
         public Padding BarPadding { get; set; }
@@ -88,6 +93,8 @@ namespace JcControl {
 
         public JcChart() {
             SetStyle(ControlStyles.ResizeRedraw | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint, true);
+            Color1 = Color.LightSkyBlue;
+            Color2 = Color.SteelBlue;
             ChartBorderColor = Color.Gray;
             ChartBorderWidth = 1;
             XGridColor = YGridColor = Color.LightGray;
@@ -170,6 +177,7 @@ namespace JcControl {
                 using (StringFormat format = new StringFormat()) {
                     format.Alignment = YLabelAlignment;
                     format.LineAlignment = StringAlignment.Center;
+                    format.FormatFlags = StringFormatFlags.NoWrap;
                     foreach (KeyValuePair<double, string> y in _yAxis) {
                         float py = (float)(plot.Bottom - y.Key / top * plot.Height);
                         g.DrawLine(pen, plot.Left, py, plot.Right, py);
@@ -189,7 +197,7 @@ namespace JcControl {
                     g.DrawLine(pen, slot.Value.Right, plot.Top, slot.Value.Right, plot.Bottom);
                     RectangleF bar = GetBar(slot.Key, slot.Value);
                     if (bar.Width > 0 && bar.Height > 0) {
-                        using (Brush barBrush = new LinearGradientBrush(bar, Color.LightSkyBlue, Color.SteelBlue, GradientMode)) {
+                        using (Brush barBrush = new LinearGradientBrush(bar, Color1, Color2, GradientMode)) {
                             g.FillRectangle(barBrush, bar);
                         }
                     }

@@ -17,6 +17,8 @@ namespace JcControl {
         private bool _showPercent;
         private BorderStyle _borderStyle = BorderStyle.None;
         private LinearGradientMode _gradientMode = LinearGradientMode.Vertical;
+        private Color _gradientColor1 = Color.PaleGreen;
+        private Color _gradientColor2 = Color.ForestGreen;
 
         #endregion
 
@@ -55,10 +57,20 @@ namespace JcControl {
             set { _gradientMode = value; Invalidate(); }
         }
 
+        public Color GradientColor1 {
+            get { return _gradientColor1; }
+            set { _gradientColor1 = value; Invalidate(); }
+        }
+
+        public Color GradientColor2 {
+            get { return _gradientColor2; }
+            set { _gradientColor2 = value; Invalidate(); }
+        }
+
         #endregion
 
         public JcProgressBar() {
-            SetStyle(ControlStyles.ResizeRedraw | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint, true);
+            SetStyle(ControlStyles.ResizeRedraw | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint | ControlStyles.SupportsTransparentBackColor, true);
         }
 
         protected override void OnPaint(PaintEventArgs e) {
@@ -70,7 +82,7 @@ namespace JcControl {
             int width = (int)((Width - 2) * fraction);
             if (width > 0 && Height > 2) {
                 Rectangle bar = new Rectangle(1, 1, width, Height - 2);
-                using (Brush brush = new LinearGradientBrush(bar, Color.PaleGreen, Color.ForestGreen, _gradientMode)) {
+                using (Brush brush = new LinearGradientBrush(bar, _gradientColor1, _gradientColor2, _gradientMode)) {
                     e.Graphics.FillRectangle(brush, bar);
                 }
             }
