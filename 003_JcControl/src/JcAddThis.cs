@@ -19,7 +19,13 @@ namespace JcControl {
         }
 
         protected override void OnLinkClicked(LinkLabelLinkClickedEventArgs e) {
-            Process.Start("http://www.addthis.com/bookmark.php?url=" + Uri.EscapeDataString(Url ?? string.Empty));
+            string address = "http://www.addthis.com/bookmark.php?url=" + Uri.EscapeDataString(Url ?? string.Empty);
+            try {
+                Process.Start(address);
+            }
+            catch (Exception ex) {
+                JcUtility.Log(string.Format("{0} when opening {1}", ex.Message, address));
+            }
             base.OnLinkClicked(e);
         }
     }

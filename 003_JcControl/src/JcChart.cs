@@ -181,7 +181,7 @@ namespace JcControl {
                     foreach (KeyValuePair<double, string> y in _yAxis) {
                         float py = (float)(plot.Bottom - y.Key / top * plot.Height);
                         g.DrawLine(pen, plot.Left, py, plot.Right, py);
-                        RectangleF rect = new RectangleF(YLabelPadding, py - YLabelFont.Height, YLabelWidth - 2 * YLabelPadding, YLabelFont.Height * 2);
+                        RectangleF rect = new RectangleF(0, py - YLabelFont.Height, YLabelWidth - YLabelPadding, YLabelFont.Height * 2);
                         g.DrawString(y.Value, YLabelFont, brush, rect, format);
                     }
                 }
