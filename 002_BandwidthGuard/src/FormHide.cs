@@ -44,12 +44,17 @@ namespace BandwidthGuard
         private HashSet<string> _roundKeys = new HashSet<string>();
 
         /// <summary>
-        /// Bytes not yet written to the database: the process rows by "type|name", and the total
+        /// Bytes not yet written to the database, and to the time window's database, by row
         /// </summary>
         private Dictionary<string, Pui> _pending = new Dictionary<string, Pui>();
-        private Pui _pendingTotal;
+        private Dictionary<string, Pui> _periodPending = new Dictionary<string, Pui>();
         private DateTime _pendingDate = DateTime.Today;
         private DateTime _lastFlush = DateTime.Now;
+        private DateTime _lastAlarm = DateTime.MinValue;
+        /// <summary>
+        /// Start of the period whose statement the balloon tells of
+        /// </summary>
+        private DateTime _noticeStart;
         #endregion fields
 
         #region properties
@@ -132,6 +137,7 @@ namespace BandwidthGuard
             _notifyIcon.Icon = new Icon(Assembly.GetExecutingAssembly().GetManifestResourceStream("BandwidthGuard.res.tray.ico"));
             _notifyIcon.ContextMenuStrip = _cms;
             _notifyIcon.DoubleClick += delegate { ShowMain(); };
+            _notifyIcon.BalloonTipClicked += delegate { CreatePdfStatements(_noticeStart, GetNextAccountBeginDate(_noticeStart).AddDays(-1)); };
             LoadString();
             _notifyIcon.Visible = true;
 
@@ -156,6 +162,7 @@ namespace BandwidthGuard
                 ShowMain();
                 _config.FirstRun = false;
             }
+            CheckAlarmAndNotice();
         }
         #endregion constructor
 
@@ -217,6 +224,7 @@ namespace BandwidthGuard
             {
                 FlushPending();
                 ReadDb();
+                CheckAlarmAndNotice();
             }
         }
 
@@ -283,10 +291,10 @@ namespace BandwidthGuard
                     {
                         _systemPuis[pui.Key] = pui;
                     }
-                    AddPending(ItemType.All, pui);
+                    AddPending(ItemType.All, pui.iProcessType, pui);
                     break;
                 case PROCESSUSAGEINFOTYPE_SUMMARY:
-                    AddPending(ItemType.Total, pui);
+                    AddPending(ItemType.Total, 0, pui);
                     break;
                 case PROCESSUSAGEINFOTYPE_END:
                     EndRound();
@@ -334,50 +342,71 @@ namespace BandwidthGuard
         #endregion collector
 
         #region database
-        private void AddPending(ItemType type, ProcessUsageInfo pui)
+        /// <summary>
+        /// Adds the bytes of the last interval to the row's pending bytes, and to the time
+        /// window's while only a time window counts and now is inside it.
+        /// </summary>
+        private void AddPending(ItemType type, int processType, ProcessUsageInfo pui)
         {
-            if (type == ItemType.Total)
+            string name = type == ItemType.Total ? string.Empty : pui.strProcessName;
+            AddPending(_pending, type, processType, name, pui);
+            if (_config.OnlyPeriod && IsInPeriod(DateTime.Now.TimeOfDay))
             {
-                if (_pendingTotal == null)
-                {
-                    _pendingTotal = new Pui();
-                    _pendingTotal.Type = (int)ItemType.Total;
-                    _pendingTotal.ProcessName = string.Empty;
-                }
-                _pendingTotal.RecvLen64 += pui.iLastRecvLen64;
-                _pendingTotal.SendLen64 += pui.iLastSendLen64;
-                return;
+                AddPending(_periodPending, type, processType, name, pui);
             }
-            string key = pui.iProcessType + "|" + pui.strProcessName;
+        }
+
+        private static void AddPending(Dictionary<string, Pui> pending, ItemType type, int processType, string name, ProcessUsageInfo pui)
+        {
+            string key = (int)type + "|" + processType + "|" + name;
             Pui row;
-            if (!_pending.TryGetValue(key, out row))
+            if (!pending.TryGetValue(key, out row))
             {
                 row = new Pui();
-                row.Type = (int)ItemType.All;
-                row.ProcessType = pui.iProcessType;
-                row.ProcessName = pui.strProcessName;
-                _pending.Add(key, row);
+                row.Type = (int)type;
+                row.ProcessType = processType;
+                row.ProcessName = name;
+                pending.Add(key, row);
             }
             row.RecvLen64 += pui.iLastRecvLen64;
             row.SendLen64 += pui.iLastSendLen64;
         }
 
         /// <summary>
-        /// Adds the pending bytes to their day's rows in the database, in one transaction.
+        /// Whether a time of day is inside BeginHour:BeginMinute .. EndHour:EndMinute, the end
+        /// excluded; a window that ends before it begins runs over midnight, and equal ends mean
+        /// the whole day.
+        /// </summary>
+        private bool IsInPeriod(TimeSpan time)
+        {
+            TimeSpan begin = new TimeSpan(_config.BeginHour, _config.BeginMinute, 0);
+            TimeSpan end = new TimeSpan(_config.EndHour, _config.EndMinute, 0);
+            if (begin == end)
+            {
+                return true;
+            }
+            if (begin < end)
+            {
+                return time >= begin && time < end;
+            }
+            return time >= begin || time < end;
+        }
+
+        /// <summary>
+        /// Adds the pending bytes to their day's rows in the databases, in one transaction each.
         /// </summary>
         private void FlushPending()
         {
-            List<Pui> rows = new List<Pui>(_pending.Values);
-            if (_pendingTotal != null)
+            if (_pending.Count > 0)
             {
-                rows.Add(_pendingTotal);
+                SaveRows(Config.DbPath, _pendingDate, new List<Pui>(_pending.Values));
             }
-            if (rows.Count > 0)
+            if (_periodPending.Count > 0)
             {
-                SaveRows(Config.DbPath, _pendingDate, rows);
+                SaveRows(Config.PeriodDbPath, _pendingDate, new List<Pui>(_periodPending.Values));
             }
             _pending = new Dictionary<string, Pui>();
-            _pendingTotal = null;
+            _periodPending = new Dictionary<string, Pui>();
             _pendingDate = DateTime.Today;
             _lastFlush = DateTime.Now;
         }
@@ -520,6 +549,58 @@ namespace BandwidthGuard
             return (GetNextAccountBeginDate(start) - start).Days;
         }
         #endregion billing period
+
+        #region alarm and notice
+        private void CheckAlarmAndNotice()
+        {
+            DateTime now = DateTime.Now;
+            if (IsAlarmDue(now))
+            {
+                _lastAlarm = now;
+                ShowMain();
+                _formMain.RefreshAfterSettings();
+                _formMain.tc.SelectedTab = _formMain.tpNetUsage;
+            }
+            DateTime start = GetStatementToNotify();
+            if (start != DateTime.MinValue)
+            {
+                _noticeStart = start;
+                _config.LastStatementsAlarm = now;
+                _notifyIcon.ShowBalloonTip(10000, JcLang.GetString("FormHide.StatementNoticeTitle"),
+                    string.Format(JcLang.GetString("FormHide.StatementNoticeText"), start, GetNextAccountBeginDate(start).AddDays(-1)), ToolTipIcon.Info);
+            }
+        }
+
+        /// <summary>
+        /// The alarm is on, this period's use reached the alarm amount, it was not silenced for
+        /// this period, and the last alarm is AlarmSpanInMinutes ago.
+        /// </summary>
+        private bool IsAlarmDue(DateTime now)
+        {
+            int year, month;
+            DateTime start = GetAccountBeginDate(now, out year, out month);
+            StatInfo period;
+            double used = _dictByMonth.TryGetValue(start, out period) ? (double)period.Total.iRecvLen64 + period.Total.iSendLen64 : 0;
+            return _config.IsAlarm && used >= _config.AlermAmountValue && _config.SkipAlarm < start
+                && (now - _lastAlarm).TotalMinutes >= _config.AlarmSpanInMinutes;
+        }
+
+        /// <summary>
+        /// The start of the last ended period when notices are on, it ended after the last
+        /// notice and it holds traffic; else DateTime.MinValue.
+        /// </summary>
+        private DateTime GetStatementToNotify()
+        {
+            int year, month;
+            DateTime end = GetAccountBeginDate(DateTime.Today, out year, out month);
+            DateTime start = GetAccountBeginDate(end.AddDays(-1), out year, out month);
+            if (_config.NotifyStatement && end > _config.LastStatementsAlarm && _dictByMonth.ContainsKey(start))
+            {
+                return start;
+            }
+            return DateTime.MinValue;
+        }
+        #endregion alarm and notice
 
         #region statements
         /// <summary>
