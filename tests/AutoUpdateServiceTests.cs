@@ -60,10 +60,15 @@ namespace NetGuard.Tests
             Process.Start("chmod", "755 " + path).WaitForExit();
         }
 
+        void Round()
+        {
+            typeof(AutoUpdateService).GetMethod("timer1_Elapsed", Any).Invoke(_service, new object[] { null, null });
+        }
+
         void StartAndRunRound()
         {
             typeof(AutoUpdateService).GetMethod("OnStart", Any).Invoke(_service, new object[] { new string[0] });
-            typeof(AutoUpdateService).GetMethod("timer1_Elapsed", Any).Invoke(_service, new object[] { null, null });
+            Round();
         }
 
         string Log() { return File.ReadAllText(Path.Combine(_dir, "AutoUpdate.log")); }
@@ -82,7 +87,7 @@ namespace NetGuard.Tests
             Registry("Ready");
             Environment.SetEnvironmentVariable("WTS_CONSOLE_USER", "no-such-user");
             StartAndRunRound();
-            typeof(AutoUpdateService).GetMethod("timer1_Elapsed", Any).Invoke(_service, new object[] { null, null });
+            Round();
 
             string log = Log();
             Assert.Contains("Check Update Interval=3600", log);
@@ -128,7 +133,7 @@ namespace NetGuard.Tests
             Program("NetGuard.exe", "app.txt");
             StartAndRunRound();
             File.WriteAllText(Path.Combine(_dir, "registry.txt"), RegistryText().Replace("UpdateStatus=Ready", "UpdateStatus=ManagerDone"));
-            typeof(AutoUpdateService).GetMethod("timer1_Elapsed", Any).Invoke(_service, new object[] { null, null });
+            Round();
 
             Assert.Equal("65534", WaitForFile("app.txt"));   // nobody's uid
             Assert.Contains("UpdateStatus=Ready", RegistryText());

@@ -420,24 +420,20 @@ namespace BandwidthGuard
                 {
                     foreach (Pui row in rows)
                     {
-                        string sql = "update ProcessUsageInfo set iRecvLen64 = iRecvLen64 + @iRecvLen64, iSendLen64 = iSendLen64 + @iSendLen64 where Date = @Date and iType = @iType and iProcessType = @iProcessType and strProcessName = @strProcessName";
-                        for (int i = 0; i < 2; i++)
+                        using (SQLiteCommand command = new SQLiteCommand("update ProcessUsageInfo set iRecvLen64 = iRecvLen64 + @iRecvLen64, iSendLen64 = iSendLen64 + @iSendLen64 where Date = @Date and iType = @iType and iProcessType = @iProcessType and strProcessName = @strProcessName", conn, transaction))
                         {
-                            using (SQLiteCommand command = new SQLiteCommand(sql, conn, transaction))
+                            command.Parameters.Add("@Date", DbType.DateTime).Value = date.Date;
+                            command.Parameters.Add("@iType", DbType.Int32).Value = row.Type;
+                            command.Parameters.Add("@iProcessType", DbType.Int32).Value = row.ProcessType;
+                            command.Parameters.Add("@strProcessName", DbType.String).Value = row.ProcessName;
+                            command.Parameters.Add("@iRecvLen64", DbType.Int64).Value = (long)row.RecvLen64;
+                            command.Parameters.Add("@iSendLen64", DbType.Int64).Value = (long)row.SendLen64;
+                            if (command.ExecuteNonQuery() == 0)
                             {
-                                command.Parameters.Add("@Date", DbType.DateTime).Value = date.Date;
-                                command.Parameters.Add("@iType", DbType.Int32).Value = row.Type;
-                                command.Parameters.Add("@iProcessType", DbType.Int32).Value = row.ProcessType;
-                                command.Parameters.Add("@strProcessName", DbType.String).Value = row.ProcessName;
-                                command.Parameters.Add("@iRecvLen64", DbType.Int64).Value = (long)row.RecvLen64;
-                                command.Parameters.Add("@iSendLen64", DbType.Int64).Value = (long)row.SendLen64;
-                                if (command.ExecuteNonQuery() > 0)
-                                {
-                                    break;
-                                }
+                                // no row for the day yet
+                                command.CommandText = "insert into ProcessUsageInfo (Date, iType, iProcessType, strProcessName, iRecvLen64, iSendLen64) values (@Date, @iType, @iProcessType, @strProcessName, @iRecvLen64, @iSendLen64)";
+                                command.ExecuteNonQuery();
                             }
-                            // no row for the day yet
-                            sql = "insert into ProcessUsageInfo (Date, iType, iProcessType, strProcessName, iRecvLen64, iSendLen64) values (@Date, @iType, @iProcessType, @strProcessName, @iRecvLen64, @iSendLen64)";
                         }
                     }
                     transaction.Commit();
