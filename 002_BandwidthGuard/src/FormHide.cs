@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
-using System.Diagnostics;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
@@ -649,7 +648,7 @@ namespace BandwidthGuard
             }
             try
             {
-                Process.Start(path);
+                JcUtility.Open(path);
             }
             catch (Exception e)
             {

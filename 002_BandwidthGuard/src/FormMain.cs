@@ -1408,6 +1408,7 @@ namespace BandwidthGuard
 			this.miDonate5.Name = "miDonate5";
 			this.miDonate5.Size = new System.Drawing.Size(59, 20);
 			this.miDonate5.Text = "Donate";
+			this.miDonate5.Click += new System.EventHandler(this.miDonate_Click);
 			// 
 			// miTranslate5
 			// 
@@ -1415,6 +1416,7 @@ namespace BandwidthGuard
 			this.miTranslate5.Name = "miTranslate5";
 			this.miTranslate5.Size = new System.Drawing.Size(110, 20);
 			this.miTranslate5.Text = "Help us translate";
+			this.miTranslate5.Click += new System.EventHandler(this.miTranslate_Click);
 			// 
 			// btnCreateStatement
 			// 
@@ -3312,12 +3314,12 @@ namespace BandwidthGuard
 
 		private void miHelpSpecialThanks_Click(object sender, EventArgs e)
 		{
-			System.Diagnostics.Process.Start("http://www.vendor.example/netguard_SpecialThanks.aspx");
+			JcUtility.Open("http://www.vendor.example/netguard_SpecialThanks.aspx");
 		}
 
 		private void miHelpHelp_Click(object sender, EventArgs e)
 		{
-			System.Diagnostics.Process.Start("http://www.vendor.example/netguard.aspx#Net_Guard_User_Guide");
+			JcUtility.Open("http://www.vendor.example/netguard.aspx#Net_Guard_User_Guide");
 		}
 
 		private void miHelpWhatsNew_Click(object sender, EventArgs e)
@@ -3472,7 +3474,7 @@ namespace BandwidthGuard
 
 		private void lblDownload_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			System.Diagnostics.Process.Start("http://get.adobe.com/reader/");
+			JcUtility.Open("http://get.adobe.com/reader/");
 		}
 
 		private void btnCreateStatement_Click(object sender, EventArgs e)
@@ -3488,7 +3490,7 @@ namespace BandwidthGuard
 
 		private void miTranslate_Click(object sender, EventArgs e)
 		{
-			System.Diagnostics.Process.Start("http://www.vendor.example/netguard_SpecialThanks.aspx");
+			JcUtility.Open("http://www.vendor.example/netguard_SpecialThanks.aspx");
 		}
 	}
 }

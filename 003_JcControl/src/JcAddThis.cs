@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Windows.Forms;
 
 namespace JcControl {
@@ -21,7 +20,7 @@ namespace JcControl {
         protected override void OnLinkClicked(LinkLabelLinkClickedEventArgs e) {
             string address = "http://www.addthis.com/bookmark.php?url=" + Uri.EscapeDataString(Url ?? string.Empty);
             try {
-                Process.Start(address);
+                JcUtility.Open(address);
             }
             catch (Exception ex) {
                 JcUtility.Log(string.Format("{0} when opening {1}", ex.Message, address));
