@@ -176,8 +176,11 @@ namespace AutoUpdateSrvc
         void timer1_Elapsed(object sender, ElapsedEventArgs e)
         {
             // 忙时，直接返回
-            if (m_bTimer1IsBusy) return;
-            m_bTimer1IsBusy = true;
+            lock (m_objTimer1Lock)
+            {
+                if (m_bTimer1IsBusy) return;
+                m_bTimer1IsBusy = true;
+            }
 
             Helper.AddLog("");
             Helper.AddLog(string.Format("<New round starting...({0})>", iTimerCount));
@@ -350,11 +353,13 @@ namespace AutoUpdateSrvc
 
         protected override void OnStop()
         {
+            m_timer.Dispose();
             Helper.AddLog("Sevice Process: 5!");
         }
 
         static int iTimerCount = 0;    // 定时器运行个数
         static bool m_bTimer1IsBusy = false; //定时器运行前，是否忙
+        static readonly object m_objTimer1Lock = new object();  // 检查并设置m_bTimer1IsBusy时加锁
         static bool m_bNotRunned = true;        // 是否已经运行过一次，用于只执行一次的情况
 
     }

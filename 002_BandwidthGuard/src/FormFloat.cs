@@ -119,6 +119,7 @@ namespace BandwidthGuard
                 {
                     _flickerDownload = 0;
                     tDownload.Enabled = false;
+                    pbDownload.Visible = false;
                 }
 
                 if (e.Data.fSendSpeed > 0)
@@ -138,6 +139,7 @@ namespace BandwidthGuard
                 {
                     _flickerUpload = 0;
                     tUpload.Enabled = false;
+                    pbUpload.Visible = false;
                 }
             }
         }
@@ -352,14 +354,14 @@ namespace BandwidthGuard
 
             // The panel goes left-aligned with the widget if it fits before the screen's right
             // edge, otherwise right-aligned.
-            if (rectScreen.Width - rectBorder.Left > _formDetail.Width)
+            if (rectScreen.Right - rectBorder.Left > _formDetail.Width)
                 leftDetail = rectBorder.Left;
             else
                 leftDetail = rectBorder.Right - _formDetail.Width;
 
             // The panel goes above the widget when there is room for it plus the padding,
             // otherwise below.
-            if (rectBorder.Top > _formDetail.Height + Config.DetailPadding)
+            if (rectBorder.Top - rectScreen.Top > _formDetail.Height + Config.DetailPadding)
                 topDetail = rectBorder.Top - _formDetail.Height - Config.DetailPadding;
             else
                 topDetail = rectBorder.Bottom + Config.DetailPadding;

@@ -1989,7 +1989,7 @@ namespace BandwidthGuard
 			string url = _formHide.Shareware.GetAdsUrl();
 			if (!string.IsNullOrEmpty(url))
 			{
-				wb.Url = new Uri(url);
+				BeginInvoke(new MethodInvoker(delegate { wb.Url = new Uri(url); }));
 			}
 		}
 
@@ -2126,9 +2126,16 @@ namespace BandwidthGuard
 				_lastWindowState = WindowState;
 			}
 			// The rounded-corner region depends on the current size, so it is rebuilt on every
-			// resize.
-			GraphicsPath gp = JcUtility.CreateRoundedRectanglePath(new Rectangle(0, 0, Width, Height), 5);
-			Region = new Region(gp);
+			// resize; the previous region and the path are released.
+			Region old = Region;
+			using (GraphicsPath gp = JcUtility.CreateRoundedRectanglePath(new Rectangle(0, 0, Width, Height), 5))
+			{
+				Region = new Region(gp);
+			}
+			if (old != null)
+			{
+				old.Dispose();
+			}
 			if (wb.Visible)
 			{
 				wb.Left = (Width - wb.Width) / 2;
@@ -2432,10 +2439,10 @@ namespace BandwidthGuard
 				_speeds = new List<double>();
 				pbSpeedTest.Value = 0;
 				// Each test downloads to a new GUID-named file in TEMP, so two runs never share a
-				// file.
+				// file; the file travels as the user state and is deleted when the test ends.
 				string tempFileName = Path.Combine(Environment.GetEnvironmentVariable("TEMP"), Guid.NewGuid().ToString());
 				
-				_sc.DownloadFileAsync(new Uri(_formHide.SpeedTestUrl), tempFileName);
+				_sc.DownloadFileAsync(new Uri(_formHide.SpeedTestUrl), tempFileName, tempFileName);
 			}
 			else
 			{
@@ -2471,6 +2478,7 @@ namespace BandwidthGuard
 		/// </summary>
 		private void sc_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
 		{
+			File.Delete((string)e.UserState);
 			_speeds.Sort();
 			double sum = 0;
 			int count = 0;
@@ -3128,10 +3136,11 @@ namespace BandwidthGuard
 				{
 					TcpUdpConnection tuc = item.Tag as TcpUdpConnection;
 					// State is not part of the match, so a change of state only rewrites the state
-					// column in place.
+					// column in place, and the row keeps the new state to compare with.
 					if (tuc.State != connection.State)
 					{
 						item.SubItems[6].Text = connection.State.ToString();
+						item.Tag = connection;
 					}
 				}
 			}

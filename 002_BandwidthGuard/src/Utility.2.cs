@@ -32,14 +32,14 @@ namespace BandwidthGuard
             }
         }
 
-        static Dictionary<int, Process> _dictRunningProcess = new Dictionary<int, Process>();
+        static Dictionary<int, Process> _dictRunningProcess;
 
         public static Dictionary<int, Process> DictRunningProcess
         {
             get
             {
-                // Rebuilt from a fresh process snapshot only when the field is null; callers set
-                // it to null to force a refresh, otherwise the first snapshot is reused.
+                // Built from a fresh process snapshot when the field is null, as it is at first;
+                // callers set it to null to force a refresh, otherwise the last snapshot is reused.
                 if (_dictRunningProcess == null)
                 {
                     Dictionary<int, Process> dict = new Dictionary<int, Process>();
@@ -77,10 +77,11 @@ namespace BandwidthGuard
                     try
                     {
                         SelectQuery query = new SelectQuery(string.Format("Select * from Win32_Process WHERE ProcessID={0}", processId));
-                        ManagementObjectSearcher searcher = new ManagementObjectSearcher(query);
+                        using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(query))
+                        using (ManagementObjectCollection coll = searcher.Get())
                         // Only the first matching row is used; every path out of the loop ends in
                         // a break.
-                        foreach (ManagementObject mo in searcher.Get())
+                        foreach (ManagementObject mo in coll)
                         {
                             info.Path = Convert.ToString(mo["ExecutablePath"]);
                             if (!string.IsNullOrEmpty(info.Path))
@@ -166,7 +167,7 @@ namespace BandwidthGuard
             if (ret < 1) return ret.ToString("0.##") + "K/S";
             // With "###.#" a whole value prints with no trailing dot: 10240 gives "10K/S".
             if (ret < 1000) return ret.ToString("###.#") + "K/S";
-            return (ret / 1024).ToString("###.##") + "M/S";
+            return (ret / 1024).ToString("##0.##") + "M/S";
 
         }
         public static string GetSpeedString(double speed)
@@ -174,7 +175,7 @@ namespace BandwidthGuard
             double ret = speed / 1024;
             if (ret < 1) return ret.ToString("0.##") + "KB/S";
             if (ret < 1000) return ret.ToString("###.#") + "KB/S";
-            return (ret / 1024).ToString("###.##") + "MB/S";
+            return (ret / 1024).ToString("##0.##") + "MB/S";
 
         }
 

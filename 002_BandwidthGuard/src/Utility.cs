@@ -21,10 +21,10 @@ namespace BandwidthGuard
         /// </summary>
         static Dictionary<string, ProcessInfoEx> _dictProcess = new Dictionary<string, ProcessInfoEx>();
         /// <summary>
-        /// Starts as an empty dictionary rather than null, so the getter builds a snapshot only
-        /// after a caller sets the property to null.
+        /// Starts as null, so the first read builds a snapshot, as does each read after a caller
+        /// sets the property to null.
         /// </summary>
-        static Dictionary<int, Process> _dictRunningProcess = new Dictionary<int, Process>();
+        static Dictionary<int, Process> _dictRunningProcess;
 
         public static Dictionary<int, Process> DictRunningProcess
         {
@@ -75,8 +75,8 @@ namespace BandwidthGuard
                     try
                     {
                         SelectQuery query = new SelectQuery(string.Format("Select * from Win32_Process WHERE ProcessID={0}", processId));
-                        ManagementObjectSearcher searcher = new ManagementObjectSearcher(query);
-                        ManagementObjectCollection coll = searcher.Get();
+                        using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(query))
+                        using (ManagementObjectCollection coll = searcher.Get())
                         // Only the first matching object is read; both exits from the loop break.
                         foreach (ManagementObject reader in coll)
                         {
@@ -132,7 +132,7 @@ namespace BandwidthGuard
                     }
                     catch (Exception e)
                     {
-                        JcUtility.Log(string.Format("{0} in JcUtility.GetFileIcon, path: {1}", e.Message, path));
+                        JcUtility.Log(string.Format("{0} in JcUtility.GetFileIcon, path: {1}", e.Message, info.Path));
                         JcUtility.LogException(e);
                     }
 
@@ -143,7 +143,7 @@ namespace BandwidthGuard
                     }
                     catch (Exception e)
                     {
-                        JcUtility.Log(string.Format("{0} in FileVersionInfo.GetVersionInfo, path: {1}", e.Message, path));
+                        JcUtility.Log(string.Format("{0} in FileVersionInfo.GetVersionInfo, path: {1}", e.Message, info.Path));
                         JcUtility.LogException(e);
                     }
                 }

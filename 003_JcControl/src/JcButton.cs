@@ -187,6 +187,7 @@ namespace JcControl {
                 // Text is left aligned and vertically centered in the remaining area.
                 stringFormat.LineAlignment = StringAlignment.Center;
 
+                using (stringFormat)
                 using (Brush brush = new SolidBrush(ForeColor)) {
                     if (Enabled) {
                         pe.Graphics.DrawString(

@@ -45,7 +45,7 @@ namespace System.Management {
         }
     }
 
-    public class ManagementObjectSearcher {
+    public class ManagementObjectSearcher : ComponentModel.Component {
         private readonly ObjectQuery _query;
 
         public ManagementObjectSearcher(ObjectQuery query) {
@@ -78,11 +78,14 @@ namespace System.Management {
         }
     }
 
-    public class ManagementObjectCollection {
+    public class ManagementObjectCollection : IDisposable {
         private readonly List<ManagementBaseObject> _objects;
 
         internal ManagementObjectCollection(List<ManagementBaseObject> objects) {
             _objects = objects;
+        }
+
+        public void Dispose() {
         }
 
         public ManagementObjectEnumerator GetEnumerator() {
