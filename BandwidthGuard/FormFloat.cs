@@ -91,7 +91,7 @@ namespace BandwidthGuard
         {
             // Only samples of this type update the widget. Other samples leave both the labels and
             // the blinking unchanged.
-            if (e.Data.iType == 2)
+            if (e.Data.iType == NetTraffic.PROCESSUSAGEINFOTYPE_SUMMARY)
             {
                 lblRecv.Text = Utility.GetShortSpeedString(e.Data.fRecvSpeed);
                 lblSend.Text = Utility.GetShortSpeedString(e.Data.fSendSpeed);

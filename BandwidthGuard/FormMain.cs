@@ -1714,9 +1714,9 @@ namespace BandwidthGuard
 		#region statistics monitor
 		private void _formHide_TrafficData(object sender, TrafficDataEventArgs e)
 		{
-			// Type 2 carries the totals for the whole machine, and type 1 signals that the
-			// per-process dictionaries changed.
-			if (e.Data.iType == 2)
+			// The summary carries the totals for the whole machine, and the end of a round signals
+			// that the per-process dictionaries changed.
+			if (e.Data.iType == PROCESSUSAGEINFOTYPE_SUMMARY)
 			{
 				// This is kept for the speed test, which samples it on every download progress
 				// event.
@@ -1726,7 +1726,7 @@ namespace BandwidthGuard
 				lblRecvTraffic.Text = Utility.GetTrafficString(e.Data.iRecvLen64);
 				lblSendTraffic.Text = Utility.GetTrafficString(e.Data.iSendLen64);
 			}
-			else if (e.Data.iType == 1)
+			else if (e.Data.iType == PROCESSUSAGEINFOTYPE_END)
 			{
 				RefershListView();
 			}
@@ -2662,9 +2662,9 @@ namespace BandwidthGuard
 				ProcessUsageInfo iun = (ProcessUsageInfo)item.Tag;
 				if (iun.iProcessID != 0)
 				{
-					// Confirmation is asked only for process type 0; other types are killed
+					// Confirmation is asked only for system processes; user processes are killed
 					// without a prompt.
-					if (iun.iProcessType == 0 && MessageBox.Show(JcLang.GetString("FormMain.KillConfirmText"), JcLang.GetString("FormMain.KillConfirmTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
+					if (iun.iProcessType == ProcessType_System && MessageBox.Show(JcLang.GetString("FormMain.KillConfirmText"), JcLang.GetString("FormMain.KillConfirmTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
 					{
 						return;
 					}

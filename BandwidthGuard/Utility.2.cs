@@ -254,7 +254,7 @@ namespace BandwidthGuard
 
         public static string GetTypeString(int type)
         {
-            if (type == 0) return "System";
+            if (type == NetTraffic.ProcessType_System) return "System";
             return "User";
         }
 

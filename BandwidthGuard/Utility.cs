@@ -313,7 +313,7 @@ namespace BandwidthGuard
         /// </summary>
         public static string GetTypeString(int type)
         {
-            if (type == 0)
+            if (type == NetTraffic.ProcessType_System)
             {
                 return "System";
             }
