@@ -53,16 +53,16 @@ namespace AutoUpdateSrvc
 
         #region 检查注册表中某个键是否存在
         [DllImport("UpdateHelper.dll", EntryPoint = "CheckRegKeyExist")]        // 检查注册表中某个键是否存在
-        public static extern int CheckRegKeyExist(string strKey, string _keyname);
+        public static extern int CheckRegKeyExist(string strKey, string strSubKey);
         #endregion
 
         #region 设置用户级键值路径
         [DllImport("UpdateHelper.dll", EntryPoint = "SetProductInfoRegistryPath")]      // 设置用户级键值路径
-        public static extern int SetProductInfoRegistryPath(string _strKey, string strSubKey);
+        public static extern int SetProductInfoRegistryPath(string strRootKey, string strSubKey);
         #endregion
         #region 保存用户级键值路径到ini文件中
         [DllImport("UpdateHelper.dll", EntryPoint = "SaveRegistryPathToIni")]      // 保存用户级键值路径到ini文件中
-        public static extern int SaveRegistryPathToIni(string _strRootKey, string strSubKey);
+        public static extern int SaveRegistryPathToIni(string strRootKey, string strSubKey);
         #endregion
 
         public struct PROCESS_INFORMATION

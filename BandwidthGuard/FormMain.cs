@@ -2649,8 +2649,8 @@ namespace BandwidthGuard
 			}
 			if (lvProcesses.SelectedItems.Count > 0)
 			{
-				ProcessUsageInfo iun = (ProcessUsageInfo)lvProcesses.SelectedItems[0].Tag;
-				miKill.Enabled = iun.iProcessID == 0 ? false : true;
+				ProcessUsageInfo pui = (ProcessUsageInfo)lvProcesses.SelectedItems[0].Tag;
+				miKill.Enabled = pui.iProcessID == 0 ? false : true;
 			}
 		}
 		
@@ -2659,16 +2659,16 @@ namespace BandwidthGuard
 			if (lvProcesses.SelectedItems.Count > 0)
 			{
 				ListViewItem item = lvProcesses.SelectedItems[0];
-				ProcessUsageInfo iun = (ProcessUsageInfo)item.Tag;
-				if (iun.iProcessID != 0)
+				ProcessUsageInfo pui = (ProcessUsageInfo)item.Tag;
+				if (pui.iProcessID != 0)
 				{
 					// Confirmation is asked only for system processes; user processes are killed
 					// without a prompt.
-					if (iun.iProcessType == ProcessType_System && MessageBox.Show(JcLang.GetString("FormMain.KillConfirmText"), JcLang.GetString("FormMain.KillConfirmTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
+					if (pui.iProcessType == ProcessType_System && MessageBox.Show(JcLang.GetString("FormMain.KillConfirmText"), JcLang.GetString("FormMain.KillConfirmTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
 					{
 						return;
 					}
-					Utility.KillProcess(iun.iProcessID);
+					Utility.KillProcess(pui.iProcessID);
 					item.Remove();
 				}
 			}
@@ -3379,7 +3379,7 @@ namespace BandwidthGuard
 			int y = (int)(119 * _scaleFactor.Height);
 			Label lblFirst = null;
 
-			foreach (int yearTo4 in dict.Keys)
+			foreach (int year in dict.Keys)
 			{
 				if (i > 0)
 				{
@@ -3392,8 +3392,8 @@ namespace BandwidthGuard
 					x += (int)(10 * _scaleFactor.Width);
 				}
 				Label lblYear = new Label();
-				lblYear.Text = yearTo4.ToString();
-				lblYear.Tag = yearTo4;
+				lblYear.Text = year.ToString();
+				lblYear.Tag = year;
 				lblYear.Font = new Font(tpStatements.Font, FontStyle.Underline);
 				lblYear.Location = new Point(x, y);
 				lblYear.AutoSize = true;
@@ -3401,7 +3401,7 @@ namespace BandwidthGuard
 				lblYear.Click += new EventHandler(lblYear_Click);
 				tpStatements.Controls.Add(lblYear);
 				_allStatementsControls.Add(lblYear);
-				_statementsLabels.Add(lblYear, dict[yearTo4]);
+				_statementsLabels.Add(lblYear, dict[year]);
 				if (i == 0)
 				{
 					lblFirst = lblYear;

@@ -2,12 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Net.NetworkInformation;
+using System.Net.Sockets;
 
 namespace BandwidthGuard
 {
     /// <summary>
-    /// Wraps GetExtendedTcpTable and GetExtendedUdpTable. The address family 2 is AF_INET, so only
-    /// IPv4 endpoints are listed.
+    /// Wraps GetExtendedTcpTable and GetExtendedUdpTable. The address family is InterNetwork, so
+    /// only IPv4 endpoints are listed.
     /// </summary>
     public static class ManagedIpHelper
     {
@@ -22,12 +23,12 @@ namespace BandwidthGuard
             // The first call with a null buffer fails and reports the size it needs; a zero result
             // here would mean there is nothing to read. The table may grow between the two calls,
             // so a failing second call gives no TCP rows and no error.
-            if (IpHelper.GetExtendedTcpTable(tcpTable, ref tcpTableLength, true, 2, IpHelper.TCP_TABLE_CLASS.TCP_TABLE_OWNER_PID_ALL, 0) != 0)
+            if (IpHelper.GetExtendedTcpTable(tcpTable, ref tcpTableLength, true, (int)AddressFamily.InterNetwork, IpHelper.TCP_TABLE_CLASS.TCP_TABLE_OWNER_PID_ALL, 0) != 0)
             {
                 try
                 {
                     tcpTable = Marshal.AllocHGlobal(tcpTableLength);
-                    if (IpHelper.GetExtendedTcpTable(tcpTable, ref tcpTableLength, true, 2, IpHelper.TCP_TABLE_CLASS.TCP_TABLE_OWNER_PID_ALL, 0) == 0)
+                    if (IpHelper.GetExtendedTcpTable(tcpTable, ref tcpTableLength, true, (int)AddressFamily.InterNetwork, IpHelper.TCP_TABLE_CLASS.TCP_TABLE_OWNER_PID_ALL, 0) == 0)
                     {
                         IpHelper.MIB_TCPTABLE_OWNER_PID table = (IpHelper.MIB_TCPTABLE_OWNER_PID)Marshal.PtrToStructure(tcpTable, typeof(IpHelper.MIB_TCPTABLE_OWNER_PID));
 
@@ -53,33 +54,33 @@ namespace BandwidthGuard
                 }
             }
 
-            // Reset so the UDP query starts from a null buffer and a zero size.
-            tcpTable = IntPtr.Zero;
-            tcpTableLength = 0;
-            if (IpHelper.GetExtendedUdpTable(tcpTable, ref tcpTableLength, true, 2, IpHelper.UDP_TABLE_CLASS.UDP_TABLE_OWNER_PID, 0) != 0)
+            // The UDP query starts from a null buffer and a zero size too.
+            IntPtr udpTable = IntPtr.Zero;
+            int udpTableLength = 0;
+            if (IpHelper.GetExtendedUdpTable(udpTable, ref udpTableLength, true, (int)AddressFamily.InterNetwork, IpHelper.UDP_TABLE_CLASS.UDP_TABLE_OWNER_PID, 0) != 0)
             {
                 try
                 {
-                    tcpTable = Marshal.AllocHGlobal(tcpTableLength);
-                    if (IpHelper.GetExtendedUdpTable(tcpTable, ref tcpTableLength, true, 2, IpHelper.UDP_TABLE_CLASS.UDP_TABLE_OWNER_PID, 0) == 0)
+                    udpTable = Marshal.AllocHGlobal(udpTableLength);
+                    if (IpHelper.GetExtendedUdpTable(udpTable, ref udpTableLength, true, (int)AddressFamily.InterNetwork, IpHelper.UDP_TABLE_CLASS.UDP_TABLE_OWNER_PID, 0) == 0)
                     {
-                        IpHelper.MIB_UDPTABLE_OWNER_PID table = (IpHelper.MIB_UDPTABLE_OWNER_PID)Marshal.PtrToStructure(tcpTable, typeof(IpHelper.MIB_UDPTABLE_OWNER_PID));
+                        IpHelper.MIB_UDPTABLE_OWNER_PID table = (IpHelper.MIB_UDPTABLE_OWNER_PID)Marshal.PtrToStructure(udpTable, typeof(IpHelper.MIB_UDPTABLE_OWNER_PID));
 
-                        IntPtr rowPtr = (IntPtr)((long)tcpTable + Marshal.SizeOf(table.dwNumEntries));
+                        IntPtr rowPtr = (IntPtr)((long)udpTable + Marshal.SizeOf(table.dwNumEntries));
                         for (int i = 0; i < table.dwNumEntries; ++i)
                         {
-                            IpHelper.MIB_UDPROW_OWNER_PID tcpRow = (IpHelper.MIB_UDPROW_OWNER_PID)Marshal.PtrToStructure(rowPtr, typeof(IpHelper.MIB_UDPROW_OWNER_PID));
-                            connections.Add(new TcpUdpConnection(tcpRow));
+                            IpHelper.MIB_UDPROW_OWNER_PID udpRow = (IpHelper.MIB_UDPROW_OWNER_PID)Marshal.PtrToStructure(rowPtr, typeof(IpHelper.MIB_UDPROW_OWNER_PID));
+                            connections.Add(new TcpUdpConnection(udpRow));
                             rowPtr = (IntPtr)((long)rowPtr + Marshal.SizeOf(typeof(IpHelper.MIB_UDPROW_OWNER_PID)));
                         }
                     }
                 }
                 finally
                 {
-                    if (tcpTable != IntPtr.Zero)
+                    if (udpTable != IntPtr.Zero)
                     {
-                        Marshal.FreeHGlobal(tcpTable);
-                        tcpTable = IntPtr.Zero;
+                        Marshal.FreeHGlobal(udpTable);
+                        udpTable = IntPtr.Zero;
                     }
                 }
             }

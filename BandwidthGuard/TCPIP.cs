@@ -87,7 +87,7 @@ namespace BandwidthGuard
         /// <summary>
         /// Remote port; always 0 for UDP entries.
         /// </summary>
-        public int RemovePort
+        public int RemotePort
         {
             get
             {
@@ -107,31 +107,31 @@ namespace BandwidthGuard
         {
             List<TcpUdpConnection> connections = new List<TcpUdpConnection>();
             IntPtr tcpTable = IntPtr.Zero;
-            int tcpTableRecordsCount = 0;
+            int tcpTableLength = 0;
 
             // Get Tcp
 
-            uint result = IpHelper.GetExtendedTcpTable(tcpTable, ref tcpTableRecordsCount, true, (int)System.Net.Sockets.AddressFamily.InterNetwork, IpHelper.TCP_TABLE_CLASS.TCP_TABLE_OWNER_PID_ALL, 0);
+            uint result = IpHelper.GetExtendedTcpTable(tcpTable, ref tcpTableLength, true, (int)System.Net.Sockets.AddressFamily.InterNetwork, IpHelper.TCP_TABLE_CLASS.TCP_TABLE_OWNER_PID_ALL, 0);
             // The first call passes no buffer, so it fails and writes the needed size in bytes
-            // into tcpTableRecordsCount, despite the name.
+            // into tcpTableLength.
             if (result != 0)
             {
                 try
                 {
-                    tcpTable = Marshal.AllocHGlobal(tcpTableRecordsCount);
+                    tcpTable = Marshal.AllocHGlobal(tcpTableLength);
 
                     // If the table grew between the two calls, this call fails and no TCP rows are
                     // added.
-                    if (IpHelper.GetExtendedTcpTable(tcpTable, ref tcpTableRecordsCount, true, (int)System.Net.Sockets.AddressFamily.InterNetwork, IpHelper.TCP_TABLE_CLASS.TCP_TABLE_OWNER_PID_ALL, 0) == 0)
+                    if (IpHelper.GetExtendedTcpTable(tcpTable, ref tcpTableLength, true, (int)System.Net.Sockets.AddressFamily.InterNetwork, IpHelper.TCP_TABLE_CLASS.TCP_TABLE_OWNER_PID_ALL, 0) == 0)
                     {
-                        IpHelper.MIB_TCPTABLE_OWNER_PID tcpTable_Entries = (IpHelper.MIB_TCPTABLE_OWNER_PID)Marshal.PtrToStructure(tcpTable, typeof(IpHelper.MIB_TCPTABLE_OWNER_PID));
+                        IpHelper.MIB_TCPTABLE_OWNER_PID table = (IpHelper.MIB_TCPTABLE_OWNER_PID)Marshal.PtrToStructure(tcpTable, typeof(IpHelper.MIB_TCPTABLE_OWNER_PID));
                         // Rows start right after the leading entry count.
-                        IntPtr tableRowPtr = (IntPtr)((long)tcpTable + Marshal.SizeOf(tcpTable_Entries.dwNumEntries));
+                        IntPtr tableRowPtr = (IntPtr)((long)tcpTable + Marshal.SizeOf(table.dwNumEntries));
 
-                        for (int counter = 0; counter < tcpTable_Entries.dwNumEntries; counter++)
+                        for (int counter = 0; counter < table.dwNumEntries; counter++)
                         {
-                            IpHelper.MIB_TCPROW_OWNER_PID Entiies = (IpHelper.MIB_TCPROW_OWNER_PID)Marshal.PtrToStructure(tableRowPtr, typeof(IpHelper.MIB_TCPROW_OWNER_PID));
-                            connections.Add(new TcpUdpConnection(Entiies));
+                            IpHelper.MIB_TCPROW_OWNER_PID tcpRow = (IpHelper.MIB_TCPROW_OWNER_PID)Marshal.PtrToStructure(tableRowPtr, typeof(IpHelper.MIB_TCPROW_OWNER_PID));
+                            connections.Add(new TcpUdpConnection(tcpRow));
                             // Steps by one native row; the managed row layout must match the
                             // native one or every later row is misread.
                             tableRowPtr = (IntPtr)((long)tableRowPtr + Marshal.SizeOf(typeof(IpHelper.MIB_TCPROW_OWNER_PID)));
@@ -151,36 +151,36 @@ namespace BandwidthGuard
 
             // Get Udp
 
-            tcpTable = IntPtr.Zero;
-            // Reset so the first UDP call is again a pure size query.
-            tcpTableRecordsCount = 0;
+            IntPtr udpTable = IntPtr.Zero;
+            // The first UDP call is again a pure size query.
+            int udpTableLength = 0;
 
-            result = IpHelper.GetExtendedUdpTable(tcpTable, ref tcpTableRecordsCount, true, (int)System.Net.Sockets.AddressFamily.InterNetwork, IpHelper.UDP_TABLE_CLASS.UDP_TABLE_OWNER_PID, 0);
+            result = IpHelper.GetExtendedUdpTable(udpTable, ref udpTableLength, true, (int)System.Net.Sockets.AddressFamily.InterNetwork, IpHelper.UDP_TABLE_CLASS.UDP_TABLE_OWNER_PID, 0);
             if (result != 0)
             {
                 try
                 {
-                    tcpTable = Marshal.AllocHGlobal(tcpTableRecordsCount);
+                    udpTable = Marshal.AllocHGlobal(udpTableLength);
 
-                    if (IpHelper.GetExtendedUdpTable(tcpTable, ref tcpTableRecordsCount, true, (int)System.Net.Sockets.AddressFamily.InterNetwork, IpHelper.UDP_TABLE_CLASS.UDP_TABLE_OWNER_PID, 0) == 0)
+                    if (IpHelper.GetExtendedUdpTable(udpTable, ref udpTableLength, true, (int)System.Net.Sockets.AddressFamily.InterNetwork, IpHelper.UDP_TABLE_CLASS.UDP_TABLE_OWNER_PID, 0) == 0)
                     {
-                        IpHelper.MIB_UDPTABLE_OWNER_PID tcpTable_Entries = (IpHelper.MIB_UDPTABLE_OWNER_PID)Marshal.PtrToStructure(tcpTable, typeof(IpHelper.MIB_UDPTABLE_OWNER_PID));
-                        IntPtr tableRowPtr = (IntPtr)((long)tcpTable + Marshal.SizeOf(tcpTable_Entries.dwNumEntries));
+                        IpHelper.MIB_UDPTABLE_OWNER_PID table = (IpHelper.MIB_UDPTABLE_OWNER_PID)Marshal.PtrToStructure(udpTable, typeof(IpHelper.MIB_UDPTABLE_OWNER_PID));
+                        IntPtr tableRowPtr = (IntPtr)((long)udpTable + Marshal.SizeOf(table.dwNumEntries));
 
-                        for (int counter = 0; counter < tcpTable_Entries.dwNumEntries; counter++)
+                        for (int counter = 0; counter < table.dwNumEntries; counter++)
                         {
-                            IpHelper.MIB_UDPROW_OWNER_PID Entiies = (IpHelper.MIB_UDPROW_OWNER_PID)Marshal.PtrToStructure(tableRowPtr, typeof(IpHelper.MIB_UDPROW_OWNER_PID));
-                            connections.Add(new TcpUdpConnection(Entiies));
+                            IpHelper.MIB_UDPROW_OWNER_PID udpRow = (IpHelper.MIB_UDPROW_OWNER_PID)Marshal.PtrToStructure(tableRowPtr, typeof(IpHelper.MIB_UDPROW_OWNER_PID));
+                            connections.Add(new TcpUdpConnection(udpRow));
                             tableRowPtr = (IntPtr)((long)tableRowPtr + Marshal.SizeOf(typeof(IpHelper.MIB_UDPROW_OWNER_PID)));
                         }
                     }
                 }
                 finally
                 {
-                    if (tcpTable != IntPtr.Zero)
+                    if (udpTable != IntPtr.Zero)
                     {
-                        Marshal.FreeHGlobal(tcpTable);
-                        tcpTable = IntPtr.Zero;
+                        Marshal.FreeHGlobal(udpTable);
+                        udpTable = IntPtr.Zero;
                     }
                 }
             }

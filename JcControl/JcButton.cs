@@ -24,7 +24,7 @@ namespace JcControl {
 
         private Boolean _autoSize = true;
         private bool _checked;
-        private bool _hover;
+        private bool _pressed;
         private bool _over;
         private Image _image;
         private Image _checkedImage;
@@ -158,7 +158,7 @@ namespace JcControl {
                 img = _checkedImage;
             }
 
-            if (_hover && _hoverImage != null) {
+            if (_pressed && _hoverImage != null) {
                 img = _hoverImage;
             }
 
@@ -204,19 +204,18 @@ namespace JcControl {
         }
 
         protected override void OnMouseDown(MouseEventArgs e) {
-            // _hover marks the pressed state and selects HoverImage. Mouse up and click both clear
-            // it.
-            _hover = true;
+            // The pressed state selects HoverImage. Mouse up and click both clear it.
+            _pressed = true;
             Invalidate();
             base.OnMouseDown(e);
         }
         protected override void OnMouseUp(MouseEventArgs e) {
-            _hover = false;
+            _pressed = false;
             Invalidate();
             base.OnMouseUp(e);
         }
         protected override void OnClick(EventArgs e) {
-            _hover = false;
+            _pressed = false;
             Invalidate();
             base.OnClick(e);
         }
