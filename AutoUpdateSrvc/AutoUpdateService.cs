@@ -68,8 +68,7 @@ namespace AutoUpdateSrvc
             Helper.AddLog(strAutoUpdateManagerPath);
             if (strInstallPath != "")
             {
-                int iRet = 0;
-                iRet = Interop.CreateProcessAsSystemUser(strAutoUpdateManagerPath, strInstallPath);
+                int iRet = Interop.CreateProcessAsSystemUser(strAutoUpdateManagerPath, strInstallPath);
                 if (iRet == 0)
                 {
                     Helper.AddLog("<Launch AutoUpdate Manager App Done.>");

@@ -608,7 +608,7 @@ namespace BandwidthGuard
         /// </summary>
         private double GetAmountValue(int amount, FlowUnit unit)
         {
-            double dAmount = (double)amount;
+            double dAmount = amount;
             if (unit == FlowUnit.MB)
             {
                 return dAmount * 1024 * 1024;

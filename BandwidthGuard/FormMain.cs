@@ -2650,7 +2650,7 @@ namespace BandwidthGuard
 			if (lvProcesses.SelectedItems.Count > 0)
 			{
 				ProcessUsageInfo pui = (ProcessUsageInfo)lvProcesses.SelectedItems[0].Tag;
-				miKill.Enabled = pui.iProcessID == 0 ? false : true;
+				miKill.Enabled = pui.iProcessID != 0;
 			}
 		}
 		
@@ -2903,11 +2903,11 @@ namespace BandwidthGuard
 				{
 					// This is an exact match on Date, so stored rows must carry the same date
 					// value as dt. At most the three largest rows are returned.
-					sql = string.Format("select * from ProcessUsageInfo where iType = @iType and iProcessType = @iProcessType and Date = @Date order by iRecvLen64 desc limit 3");
+					sql = "select * from ProcessUsageInfo where iType = @iType and iProcessType = @iProcessType and Date = @Date order by iRecvLen64 desc limit 3";
 				}
 				else
 				{
-					sql = string.Format("select * from ProcessUsageInfo where iType = @iType and Date = @Date order by iRecvLen64 desc limit 3");
+					sql = "select * from ProcessUsageInfo where iType = @iType and Date = @Date order by iRecvLen64 desc limit 3";
 				}
 				using (SQLiteCommand command = new SQLiteCommand(sql, conn))
 				{
@@ -2946,11 +2946,11 @@ namespace BandwidthGuard
 				string sql;
 				if (!_formHide.Config.DisplaySystemInChart)
 				{
-					sql = string.Format("select * from ProcessUsageInfo where iType = @iType and iProcessType = @iProcessType and Date = @Date order by iSendLen64 desc limit 3");
+					sql = "select * from ProcessUsageInfo where iType = @iType and iProcessType = @iProcessType and Date = @Date order by iSendLen64 desc limit 3";
 				}
 				else
 				{
-					sql = string.Format("select * from ProcessUsageInfo where iType = @iType and Date = @Date order by iSendLen64 desc limit 3");
+					sql = "select * from ProcessUsageInfo where iType = @iType and Date = @Date order by iSendLen64 desc limit 3";
 				}
 				using (SQLiteCommand command = new SQLiteCommand(sql, conn))
 				{
@@ -2990,11 +2990,11 @@ namespace BandwidthGuard
 					// The range is half-open, from the period start up to but excluding the next
 					// period start. Rows are summed per process, and the sums are read back
 					// through the aliases Recv and Send.
-					sql = string.Format("select iType, iProcessType, strProcessName, sum(iRecvLen64) as Recv, sum(iSendLen64) as Send from ProcessUsageInfo where iType = @iType and iProcessType = @iProcessType and Date >= @Date1 and Date < @Date2 group by iType, iProcessType, strProcessName order by Recv desc limit 3");
+					sql = "select iType, iProcessType, strProcessName, sum(iRecvLen64) as Recv, sum(iSendLen64) as Send from ProcessUsageInfo where iType = @iType and iProcessType = @iProcessType and Date >= @Date1 and Date < @Date2 group by iType, iProcessType, strProcessName order by Recv desc limit 3";
 				}
 				else
 				{
-					sql = string.Format("select iType, iProcessType, strProcessName, sum(iRecvLen64) as Recv, sum(iSendLen64) as Send from ProcessUsageInfo where iType = @iType and Date >= @Date1 and Date < @Date2 group by iType, iProcessType, strProcessName order by Recv desc limit 3");
+					sql = "select iType, iProcessType, strProcessName, sum(iRecvLen64) as Recv, sum(iSendLen64) as Send from ProcessUsageInfo where iType = @iType and Date >= @Date1 and Date < @Date2 group by iType, iProcessType, strProcessName order by Recv desc limit 3";
 				}
 				using (SQLiteCommand command = new SQLiteCommand(sql, conn))
 				{
@@ -3032,11 +3032,11 @@ namespace BandwidthGuard
 				string sql;
 				if (!_formHide.Config.DisplaySystemInChart)
 				{
-					sql = string.Format("select iType, iProcessType, strProcessName, sum(iRecvLen64) as Recv, sum(iSendLen64) as Send from ProcessUsageInfo where iType = @iType and iProcessType = @iProcessType and Date >= @Date1 and Date < @Date2 group by iType, iProcessType, strProcessName order by Send desc limit 3");
+					sql = "select iType, iProcessType, strProcessName, sum(iRecvLen64) as Recv, sum(iSendLen64) as Send from ProcessUsageInfo where iType = @iType and iProcessType = @iProcessType and Date >= @Date1 and Date < @Date2 group by iType, iProcessType, strProcessName order by Send desc limit 3";
 				}
 				else
 				{
-					sql = string.Format("select iType, iProcessType, strProcessName, sum(iRecvLen64) as Recv, sum(iSendLen64) as Send from ProcessUsageInfo where iType = @iType and Date >= @Date1 and Date < @Date2 group by iType, iProcessType, strProcessName order by Send desc limit 3");
+					sql = "select iType, iProcessType, strProcessName, sum(iRecvLen64) as Recv, sum(iSendLen64) as Send from ProcessUsageInfo where iType = @iType and Date >= @Date1 and Date < @Date2 group by iType, iProcessType, strProcessName order by Send desc limit 3";
 				}
 				using (SQLiteCommand command = new SQLiteCommand(sql, conn))
 				{

@@ -23,8 +23,8 @@ namespace BandwidthGuard
             _protocolType = ProtocolType.Tcp;
             _state = tcpRow.dwState;
             _processId = (int)tcpRow.dwOwningPid;
-            _localEndPoint = new IPEndPoint(tcpRow.dwLocalAddr, (int)tcpRow.dwLocalPort);
-            _remoteEndPoint = new IPEndPoint(tcpRow.dwRemoteAddr, (int)tcpRow.dwRemotePort);
+            _localEndPoint = new IPEndPoint(tcpRow.dwLocalAddr, tcpRow.dwLocalPort);
+            _remoteEndPoint = new IPEndPoint(tcpRow.dwRemoteAddr, tcpRow.dwRemotePort);
         }
 
         public TcpUdpConnection(IpHelper.MIB_UDPROW_OWNER_PID udpRow)
@@ -32,7 +32,7 @@ namespace BandwidthGuard
             _protocolType = ProtocolType.Udp;
             _state = TcpState.Unknown;
             _processId = (int)udpRow.dwOwningPid;
-            _localEndPoint = new IPEndPoint(udpRow.dwLocalAddr, (int)udpRow.dwLocalPort);
+            _localEndPoint = new IPEndPoint(udpRow.dwLocalAddr, udpRow.dwLocalPort);
             _remoteEndPoint = new IPEndPoint(0, 0);
         }
 

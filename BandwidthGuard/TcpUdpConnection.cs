@@ -14,10 +14,10 @@ namespace BandwidthGuard
             _protocolType = ProtocolType.Tcp;
             _state = tcpRow.dwState;
             _processId = (int)tcpRow.dwOwningPid;
-            // dwLocalAddr is passed to IPEndPoint as a long address as it stands; the port is cast
+            // dwLocalAddr is passed to IPEndPoint as a long address as it stands; the port is taken
             // without reordering.
-            _localEndPoint = new IPEndPoint(tcpRow.dwLocalAddr, (int)tcpRow.dwLocalPort);
-            _remoteEndPoint = new IPEndPoint(tcpRow.dwRemoteAddr, (int)tcpRow.dwRemotePort);
+            _localEndPoint = new IPEndPoint(tcpRow.dwLocalAddr, tcpRow.dwLocalPort);
+            _remoteEndPoint = new IPEndPoint(tcpRow.dwRemoteAddr, tcpRow.dwRemotePort);
 
         }
 
@@ -26,7 +26,7 @@ namespace BandwidthGuard
             _protocolType = ProtocolType.Udp;
             _state = TcpState.Unknown;
             _processId = (int)udpRow.dwOwningPid;
-            _localEndPoint = new IPEndPoint(udpRow.dwLocalAddr, (int)udpRow.dwLocalPort);
+            _localEndPoint = new IPEndPoint(udpRow.dwLocalAddr, udpRow.dwLocalPort);
             _remoteEndPoint = new IPEndPoint(0, 0);
         }
 

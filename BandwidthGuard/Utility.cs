@@ -233,8 +233,7 @@ namespace BandwidthGuard
             }
             else if (dTmp < 1024 * 1000)
             {
-                double dTmp2 = dTmp / 1024;
-                return dTmp2.ToString("##0.##") + "MB";
+                return (dTmp / 1024).ToString("##0.##") + "MB";
             }
             else
             {
